@@ -330,7 +330,7 @@ public class VehicleGraphics : Photon.MonoBehaviour {
 		AudioManager.SP.PlaySound("bomb-explode", null, false, 1.0f, true, 1.0f).transform.position = explosionPos;
 
 		bool hitPlayer = false;
-		List<GameObject> allPlayers = GameManager.SP.GetAllPlayers();
+		GameObject[] allPlayers = GameManager.SP.GetAllPlayers();
 		foreach (GameObject player in allPlayers)
 		{
 			if (gameObject != player)
