@@ -39,7 +39,7 @@ public class SFXObject : MonoBehaviour
 				mute = dist < (GameUtils.IsMobile() ? 125 : 200);
 			
 				if (!mute)
-				audio.mute = mute;
+				audio.mute = true;
 			}
 		
 			if (mute)

@@ -130,9 +130,9 @@ public class VehicleGraphics : Photon.MonoBehaviour {
 				foreach (HingeJoint hj in jointsInChildren)
 				{
 					Vector3 modelPos = vehicleModel.TransformPoint(hj.transform.localPosition);
-					GetComponentInChildren<HingeJoint>().transform.GetChild(0).position = modelPos;
+					hj.transform.GetChild(0).position = modelPos;
 					
-					GetComponentInChildren<HingeJoint>().transform.GetChild(0).localRotation = Quaternion.Euler(modelRotation);
+					hj.transform.GetChild(0).localRotation = Quaternion.Euler(modelRotation);
 				}
 			}
 		}
