@@ -19,7 +19,8 @@ public static class Program
 		}
 		Random.seed = 7;
 		Level.Load();
-		System.Console.WriteLine("platform " + Application.platform + ", water quality " + (Level.water.GetComponentInChildren<WaterBase>() ? Level.water.GetComponentInChildren<WaterBase>().waterQuality.ToString() : "none"));
+		WaterBase water = Level.water.GetComponentInChildren<WaterBase>();
+		System.Console.WriteLine("platform " + Application.platform + ", water quality " + (water ? water.waterQuality.ToString() : "none"));
 		VehicleInput input = Level.player.GetComponent<VehiclePhysics>().input;
 		Shooter gun = Level.player.GetComponentInChildren<Shooter>();
 		for (int frame = 1; frame <= 1500; frame++)
