@@ -21,7 +21,7 @@ public class CameraControl : MonoBehaviour
 	{
 		Screen.showCursor = false;
 		Screen.lockCursor = true;
-		rotationY = transform.localEulerAngles.y;
+		rotationY = -Mathf.DeltaAngle(0, transform.localEulerAngles.x);
 	}
 	
 	void OnDisable()

@@ -206,6 +206,7 @@ namespace UnityEngine
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 		public static float InverseLerp(float a, float b, float value) { return a != b ? Clamp01((value - a) / (b - a)) : 0; }
 		public static float Repeat(float t, float length) { return t - (float)System.Math.Floor(t / length) * length; }
+		public static float DeltaAngle(float current, float target) { float delta = Repeat(target - current, 360); return delta > 180 ? delta - 360 : delta; }
 
 		public static float SmoothStep(float from, float to, float t)
 		{
