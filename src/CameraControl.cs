@@ -8,7 +8,7 @@ public class CameraControl : MonoBehaviour
 	
 	private float speed = 30;
 	
-	private bool useFUP = true;
+	private bool useFixedUpdate = true;
 	
 	void Awake()
 	{
@@ -37,21 +37,21 @@ public class CameraControl : MonoBehaviour
 		if (Input.GetKeyDown(KeyCode.KeypadMinus))
 			speed -= 5;
 		
-		if (useFUP) 
+		if (useFixedUpdate) 
 			return;
-		DoCOntrols();
+		DoControls();
 	}
 	
 	void FixedUpdate()
 	{
-		if (!useFUP)
+		if (!useFixedUpdate)
 			return;
-		DoCOntrols();
+		DoControls();
 	}
 	
 	
 	
-	void DoCOntrols()
+	void DoControls()
 	{
 			
 		
