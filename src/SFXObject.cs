@@ -30,19 +30,19 @@ public class SFXObject : MonoBehaviour
 	{
 		if (PlayerManager.SP.hasLoadedInfo)
 		{
-			bool mute = true;
+			bool audible = true;
 			if (soundIs3D && GameUtils.AreWeInGame())
 			{
 				float dist = Vector3.Distance(camTrans.position,transform.position);
-				// Despite the name, mute is true when the listener is within range (125 on mobile,
-				// 200 otherwise), and that case plays the sound.
-				mute = dist < (GameUtils.IsMobile() ? 125 : 200);
+				// The sound is audible when the listener is within range (125 on mobile, 200
+				// otherwise).
+				audible = dist < (GameUtils.IsMobile() ? 125 : 200);
 			
-				if (!mute)
+				if (!audible)
 				audio.mute = true;
 			}
 		
-			if (mute)
+			if (audible)
 			{
 				// Play is started only once; later passes only toggle mute.
 				if (PlayerManager.SP.enableSFX && firstUpdate)
