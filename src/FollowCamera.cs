@@ -187,14 +187,14 @@ public class FollowCamera : MonoBehaviour
 			if (target.rigidbody.velocity.magnitude > 0.5f)
 			{
 				
-				Vector3 waterVelocity = target.rigidbody.velocity;
+				Vector3 targetVelocity = target.rigidbody.velocity;
 				if (physics.chassis.onGround)
 				{
-					combo.lastDirection = Vector3.RotateTowards(combo.lastDirection,waterVelocity,Time.fixedDeltaTime * 10,10000f);
+					combo.lastDirection = Vector3.RotateTowards(combo.lastDirection,targetVelocity,Time.fixedDeltaTime * 10,10000f);
 				}
 				else
 				{
-					combo.lastDirection = waterVelocity;
+					combo.lastDirection = targetVelocity;
 				}
 				// Flattening the vertical part keeps jumps and drops from pitching the camera
 				// sharply.
