@@ -63,12 +63,12 @@ public class Shooter : MonoBehaviour
 		// hit, are used up.
 		if (line && lineDistLeft >= 0)
 		{
-			float aux = 25f;
-			if (lineDistLeft < aux)
-				aux = lineDistLeft;
+			float step = 25f;
+			if (lineDistLeft < step)
+				step = lineDistLeft;
 			
-			line.transform.position += linedir * aux;			
-			lineDistLeft -= aux;
+			line.transform.position += linedir * step;			
+			lineDistLeft -= step;
 		}
 	}
 	
@@ -98,8 +98,8 @@ public class Shooter : MonoBehaviour
 		
 			// The tracer starts further ahead at speed, for example 3 + 20*0.3 = 9 units at 20
 			// units/s, so it is not left behind the moving vehicle.
-			float gunHeight = 3f + transform.root.rigidbody.velocity.magnitude * 0.3f;
-			Vector3 end = transform.position + dir * gunHeight;
+			float lineStartDistance = 3f + transform.root.rigidbody.velocity.magnitude * 0.3f;
+			Vector3 end = transform.position + dir * lineStartDistance;
 		
 			line = EffectsManager.SP.SpawnEffect("Line",end);
 			linedir = dir;
