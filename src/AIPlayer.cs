@@ -150,8 +150,7 @@ public class AIPlayer : MonoBehaviour
 						// The result of SamplePosition is not checked, so a failed sample still
 						// sets hit.position as the destination.
 						NavMesh.SamplePosition(transform.position+Random.insideUnitSphere*scatterRadius,out hit,scatterRadius,1);
-						Vector3 validVec = hit.position;
-						agent.SetDestination(validVec);
+						agent.SetDestination(hit.position);
 					}
 				}
 					
@@ -240,9 +239,7 @@ public class AIPlayer : MonoBehaviour
 				// value in -1..1.
 				angle = Mathf.Clamp(angle,-20,20) / 20;
 			
-				{
-					GetComponent<VehiclePhysics>().steering.turnSpeed.y = angle * rotationSpeed;
-				}
+				GetComponent<VehiclePhysics>().steering.turnSpeed.y = angle * rotationSpeed;
 		
 			
 				// check if looking at target
