@@ -1,6 +1,3 @@
-using System.Xml.Serialization;
-
-
 using UnityEngine;
 
 
